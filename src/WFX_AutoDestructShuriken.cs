@@ -22,6 +22,7 @@ public class WFX_AutoDestructShuriken : MonoBehaviour
             // up to half a second.
             if(!GetComponent<ParticleSystem>().IsAlive(true)) {
                 if(OnlyDeactivate) {
+                    this.gameObject.SetActive(false);
                 }
                 else {
                     Object.Destroy(this.gameObject);
