@@ -13,6 +13,8 @@ public class ArrowPanelAnimation : MonoBehaviour {
 	
 	void Update ()
 	{
+		if (!StartAnimation) return;
+
 		// Offset comes from Time.time every frame, so the scroll depends only on elapsed time and
 		// AnimationSpeed.
 		offset = Time.time * AnimationSpeed;
@@ -25,7 +27,7 @@ public class ArrowPanelAnimation : MonoBehaviour {
 			{
 				offset*=-1;
 			}
-			GetComponent<Renderer>().materials[indexValue].mainTextureOffset = new Vector2(GetComponent<Renderer>().material.mainTextureOffset.x,offset);
+			GetComponent<Renderer>().materials[indexValue].mainTextureOffset = new Vector2(GetComponent<Renderer>().materials[indexValue].mainTextureOffset.x,offset);
 			
 			if (offset >= 10||offset <= -10) {offset=0;}
 
@@ -36,7 +38,7 @@ public class ArrowPanelAnimation : MonoBehaviour {
 			{
 				offset*=-1;
 			}
-			GetComponent<Renderer>().materials[indexValue].mainTextureOffset = new Vector2(offset,GetComponent<Renderer>().material.mainTextureOffset.y);
+			GetComponent<Renderer>().materials[indexValue].mainTextureOffset = new Vector2(offset,GetComponent<Renderer>().materials[indexValue].mainTextureOffset.y);
 			
 			if (offset >= 10||offset <= -10) {offset=0;}
 

@@ -71,6 +71,8 @@ public class LvlSelectionHandler : MonoBehaviour {
 		iTween.MoveFrom (scrollObj, iTween.Hash ("x", 1300, "time", 0.5f, "delay", 0.2f, "islocal", true, "easetype", iTween.EaseType.spring));
 
 		if (!IsUnlockedAllCars ()) {
+			// Shown again in case another race type, fully unlocked, hid it.
+			UnlockAll.SetActive (true);
 			iTween.Stop (UnlockAll);
 			UnlockAll.transform.localScale = Vector3.one;
 			iTween.ScaleFrom (UnlockAll, iTween.Hash ("x", 0, "y", 0, "time", 0.5f, "delay", 0.5f, "islocal", true, "easetype", iTween.EaseType.spring));

@@ -148,6 +148,9 @@ public class JobTests
 		Assert.True(scene.levels.UnlockAll.activeSelf);
 		Do("close-levels", "pref LevelsUnlcoked_Circuit " + MenuManager.TotalLvls, "levels");
 		Assert.False(scene.levels.UnlockAll.activeSelf);
+		// A race type not fully unlocked shows it again.
+		Do("close-levels", "type LapKnockout", "levels");
+		Assert.True(scene.levels.UnlockAll.activeSelf);
 	}
 
 	[Fact]
@@ -256,6 +259,15 @@ public class JobTests
 		scene.arrowPanel.ToLeft = true;
 		Do("wait 1");
 		Assert.Equal("(-2, -1)", Offset(scene.arrowPanel));
+		// Another material slot keeps its own other axis, and a stopped panel stays put.
+		Material second = new Material { mainTextureOffset = new Vector2(0, 0.5f) };
+		scene.arrowPanel.GetComponent<Renderer>().materials = new[] { new Material(), second };
+		scene.arrowPanel.indexValue = 1;
+		Do("wait 1");
+		Assert.Equal("(-3, 0.5)", second.mainTextureOffset.ToString());
+		scene.arrowPanel.StartAnimation = false;
+		Do("wait 1");
+		Assert.Equal("(-3, 0.5)", second.mainTextureOffset.ToString());
 	}
 
 	[Fact]
