@@ -70,7 +70,7 @@ public class LvlSelectionHandler : MonoBehaviour {
 		scrollObj.transform.localPosition = new Vector3 (0, -60, 0);
 		iTween.MoveFrom (scrollObj, iTween.Hash ("x", 1300, "time", 0.5f, "delay", 0.2f, "islocal", true, "easetype", iTween.EaseType.spring));
 
-		if (!IsUnlockedAllCars ()) {
+		if (!IsUnlockedAllLevels ()) {
 			// Shown again in case another race type, fully unlocked, hid it.
 			UnlockAll.SetActive (true);
 			iTween.Stop (UnlockAll);
@@ -111,7 +111,7 @@ public class LvlSelectionHandler : MonoBehaviour {
 	/// <summary>
 	/// True once the unlocked level count for this race type reaches MenuManager.TotalLvls.
 	/// </summary>
-	bool IsUnlockedAllCars(){
+	bool IsUnlockedAllLevels(){
 		bool isUnlock = true;
 
 		if (UnlockedLevelsCount < RGSK.MenuManager.TotalLvls) {isUnlock = false;}
