@@ -26,7 +26,7 @@ public class WayPointGenerator : MonoBehaviour
     }
 	void GeneratePoint ()
     {
-        GameObject way = Instantiate(WayPointObject, VehicleCamera.instance.carScript.gameObject.transform.position + new Vector3(0, 0.3f, 0), Quaternion.identity);
+        Instantiate(WayPointObject, VehicleCamera.instance.carScript.gameObject.transform.position + new Vector3(0, 0.3f, 0), Quaternion.identity);
         // Reschedules itself, so points keep appearing until the Invoke is cancelled or the object
         // is disabled.
         Invoke("GeneratePoint", delayTime);
