@@ -22,7 +22,7 @@ public class ArrowPanelAnimation : MonoBehaviour {
 		// front scrolls the texture vertically and otherwise horizontally. backward and ToLeft
 		// flip the direction.
 		if (front){
-			//Vertical (Top/Down) Manipulatior
+			//Vertical (Top/Down) Manipulator
 			if(backward)
 			{
 				offset*=-1;
@@ -33,7 +33,7 @@ public class ArrowPanelAnimation : MonoBehaviour {
 
 
 		}else{
-			//Horizontal (Left/Right) Manipulatior
+			//Horizontal (Left/Right) Manipulator
 			if(ToLeft)
 			{
 				offset*=-1;
